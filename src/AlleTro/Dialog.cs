@@ -1,0 +1,38 @@
+using System;
+using UnityEngine;
+using UnionAssets.FLE;
+
+namespace AlleTro
+{
+	/// <summary>
+	/// Wraps an AndroidDialog and turns its result into a yes/no bool.
+	/// </summary>
+	public class Dialog
+	{
+		private static Action<bool> deleg_OnComplete;
+		public Action<bool> OnComplete = delegate{};
+
+		public Dialog()
+		{
+		}
+
+		public static Dialog Create(string title, string message, string yes, string no)
+		{
+			Dialog Dialog = new Dialog();
+			AndroidDialog dialog = AndroidDialog.Create(title, message, yes, no);
+			dialog.OnComplete += Dialog.OnDialogComplete;
+
+			return Dialog;
+		}
+
+		public void OnDialogComplete(AndroidDialogResult result)
+		{
+			// Any result other than YES, including a dismissal, is reported as false.
+			if (result == AndroidDialogResult.YES) {
+				OnComplete(true);
+			} else {
+				OnComplete(false);
+			}
+		}
+	}
+}

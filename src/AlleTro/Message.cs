@@ -1,0 +1,35 @@
+using System;
+using UnityEngine;
+using UnionAssets.FLE;
+
+namespace AlleTro
+{
+	/// <summary>
+	/// Wraps a one-button AndroidMessage and raises OnComplete when it closes.
+	/// </summary>
+	public class Message
+	{
+		private static Action deleg_OnComplete;
+		public Action OnComplete = delegate{};
+
+		public Message()
+		{
+
+		}
+
+		public static Message Create(string title, string content)
+		{
+			Message Message = new Message();
+			// The button label is fixed to "Ok".
+			AndroidMessage message = AndroidMessage.Create(title, content, "Ok");
+			message.OnComplete += Message.OnMessageComplete;
+
+			return Message;
+		}
+
+		public void OnMessageComplete()
+		{
+			OnComplete();
+		}
+	}
+}
