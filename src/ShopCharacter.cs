@@ -1,12 +1,9 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using UnityEngine.UI;
 using System.Collections.Generic;
 using Parse;
-using Models;
 using System.IO;
-using Com.LuisPedroFonseca.ProCamera2D;
 
 /// <summary>
 /// Character shop and selection carousel. Characters sit in a row along local Z, and the camera
@@ -738,7 +735,7 @@ public class ShopCharacter : MonoBehaviour
 
     }
 
-    private void AskForBillsPackage(int price)
+    public void AskForBillsPackage(int price)
     {
 
         // Named coinMissing, but it counts missing nuts. Example: 4 held, price 10, so 6 missing.
@@ -920,19 +917,19 @@ public class ShopCharacter : MonoBehaviour
 
                 if (indexSelect == 0)
                 {
-                    bridge.logEventGoogleAnalytics("Item Upgraded", "Magnet", "Player: 01" + " - Level: " + players[indexSelect].nitroLevel);
+                    bridge.logEventGoogleAnalytics("Item Upgraded", "Magnet", "Player: 01" + " - Level: " + players[indexSelect].magnetLevel);
                 }
                 else if (indexSelect == 1)
                 {
-                    bridge.logEventGoogleAnalytics("Item Upgraded", "Magnet", "Player: 02" + " - Level: " + players[indexSelect].nitroLevel);
+                    bridge.logEventGoogleAnalytics("Item Upgraded", "Magnet", "Player: 02" + " - Level: " + players[indexSelect].magnetLevel);
                 }
                 else if (indexSelect == 2)
                 {
-                    bridge.logEventGoogleAnalytics("Item Upgraded", "Magnet", "Player: 03" + " - Level: " + players[indexSelect].nitroLevel);
+                    bridge.logEventGoogleAnalytics("Item Upgraded", "Magnet", "Player: 03" + " - Level: " + players[indexSelect].magnetLevel);
                 }
                 else if (indexSelect == 3)
                 {
-                    bridge.logEventGoogleAnalytics("Item Upgraded", "Magnet", "Player: 04" + " - Level: " + players[indexSelect].nitroLevel);
+                    bridge.logEventGoogleAnalytics("Item Upgraded", "Magnet", "Player: 04" + " - Level: " + players[indexSelect].magnetLevel);
                 }
 
                 return true;
@@ -957,19 +954,19 @@ public class ShopCharacter : MonoBehaviour
 
                 if (indexSelect == 0)
                 {
-                    bridge.logEventGoogleAnalytics("Item Upgraded", "Magnet", "Player: 01" + " - Level: " + players[indexSelect].nitroLevel);
+                    bridge.logEventGoogleAnalytics("Item Upgraded", "Magnet", "Player: 01" + " - Level: " + players[indexSelect].magnetLevel);
                 }
                 else if (indexSelect == 1)
                 {
-                    bridge.logEventGoogleAnalytics("Item Upgraded", "Magnet", "Player: 02" + " - Level: " + players[indexSelect].nitroLevel);
+                    bridge.logEventGoogleAnalytics("Item Upgraded", "Magnet", "Player: 02" + " - Level: " + players[indexSelect].magnetLevel);
                 }
                 else if (indexSelect == 2)
                 {
-                    bridge.logEventGoogleAnalytics("Item Upgraded", "Magnet", "Player: 03" + " - Level: " + players[indexSelect].nitroLevel);
+                    bridge.logEventGoogleAnalytics("Item Upgraded", "Magnet", "Player: 03" + " - Level: " + players[indexSelect].magnetLevel);
                 }
                 else if (indexSelect == 3)
                 {
-                    bridge.logEventGoogleAnalytics("Item Upgraded", "Magnet", "Player: 04" + " - Level: " + players[indexSelect].nitroLevel);
+                    bridge.logEventGoogleAnalytics("Item Upgraded", "Magnet", "Player: 04" + " - Level: " + players[indexSelect].magnetLevel);
                 }
 
 
@@ -1008,19 +1005,19 @@ public class ShopCharacter : MonoBehaviour
 
                 if (indexSelect == 0)
                 {
-                    bridge.logEventGoogleAnalytics("Item Upgraded", "ScoreX2", "Player: 01" + " - Level: " + players[indexSelect].nitroLevel);
+                    bridge.logEventGoogleAnalytics("Item Upgraded", "ScoreX2", "Player: 01" + " - Level: " + players[indexSelect].multScoreLevel);
                 }
                 else if (indexSelect == 1)
                 {
-                    bridge.logEventGoogleAnalytics("Item Upgraded", "ScoreX2", "Player: 02" + " - Level: " + players[indexSelect].nitroLevel);
+                    bridge.logEventGoogleAnalytics("Item Upgraded", "ScoreX2", "Player: 02" + " - Level: " + players[indexSelect].multScoreLevel);
                 }
                 else if (indexSelect == 2)
                 {
-                    bridge.logEventGoogleAnalytics("Item Upgraded", "ScoreX2", "Player: 03" + " - Level: " + players[indexSelect].nitroLevel);
+                    bridge.logEventGoogleAnalytics("Item Upgraded", "ScoreX2", "Player: 03" + " - Level: " + players[indexSelect].multScoreLevel);
                 }
                 else if (indexSelect == 3)
                 {
-                    bridge.logEventGoogleAnalytics("Item Upgraded", "ScoreX2", "Player: 04" + " - Level: " + players[indexSelect].nitroLevel);
+                    bridge.logEventGoogleAnalytics("Item Upgraded", "ScoreX2", "Player: 04" + " - Level: " + players[indexSelect].multScoreLevel);
                 }
 
                 return true;
@@ -1044,19 +1041,19 @@ public class ShopCharacter : MonoBehaviour
 
                 if (indexSelect == 0)
                 {
-                    bridge.logEventGoogleAnalytics("Item Upgraded", "ScoreX2", "Player: 01" + " - Level: " + players[indexSelect].nitroLevel);
+                    bridge.logEventGoogleAnalytics("Item Upgraded", "ScoreX2", "Player: 01" + " - Level: " + players[indexSelect].multScoreLevel);
                 }
                 else if (indexSelect == 1)
                 {
-                    bridge.logEventGoogleAnalytics("Item Upgraded", "ScoreX2", "Player: 02" + " - Level: " + players[indexSelect].nitroLevel);
+                    bridge.logEventGoogleAnalytics("Item Upgraded", "ScoreX2", "Player: 02" + " - Level: " + players[indexSelect].multScoreLevel);
                 }
                 else if (indexSelect == 2)
                 {
-                    bridge.logEventGoogleAnalytics("Item Upgraded", "ScoreX2", "Player: 03" + " - Level: " + players[indexSelect].nitroLevel);
+                    bridge.logEventGoogleAnalytics("Item Upgraded", "ScoreX2", "Player: 03" + " - Level: " + players[indexSelect].multScoreLevel);
                 }
                 else if (indexSelect == 3)
                 {
-                    bridge.logEventGoogleAnalytics("Item Upgraded", "ScoreX2", "Player: 04" + " - Level: " + players[indexSelect].nitroLevel);
+                    bridge.logEventGoogleAnalytics("Item Upgraded", "ScoreX2", "Player: 04" + " - Level: " + players[indexSelect].multScoreLevel);
                 }
 
                 return true;

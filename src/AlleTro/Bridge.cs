@@ -63,6 +63,7 @@ namespace AlleTro
 		public static System.Action<bool> OnGameCenterAuth = delegate{};
 
 		private static Action<bool, int> deleg_OnScoreLoaded;
+		private static string scoreLeaderboardId;
 		public static System.Action<bool, int> OnScoreLoaded = delegate{};
 
 		private static Action deleg_OnApplicationDidBecomeActive;
@@ -105,9 +106,8 @@ namespace AlleTro
 		{
 			GooglePlayResult googleEvent = e.data as GooglePlayResult;
 
-			// The id is fixed here, so this looks up one leaderboard no matter which board
-			// loadCurrentPlayerScore requested.
-			GPLeaderBoard leaderBoard = GooglePlayManager.instance.GetLeaderBoard("YOUR_LEADERBOARD_ID");
+			// Looks up the board that loadCurrentPlayerScore requested.
+			GPLeaderBoard leaderBoard = GooglePlayManager.instance.GetLeaderBoard(scoreLeaderboardId);
 			if (leaderBoard != null) {
 				GPScore currentPlayerScore = leaderBoard.GetCurrentPlayerScore(GPBoardTimeSpan.ALL_TIME, GPCollectionType.GLOBAL);
 				// If the board or the player's all-time global score is not cached yet, nothing is
@@ -433,6 +433,7 @@ namespace AlleTro
 		public static void loadCurrentPlayerScore(String leaderboardId) {
 			// Requests one player-centered all-time global entry. The result arrives through
 			// score_request_received and OnScoreLoadedDelegate.
+			scoreLeaderboardId = leaderboardId;
 			GooglePlayManager.instance.LoadPlayerCenteredScores(leaderboardId, GPBoardTimeSpan.ALL_TIME, GPCollectionType.GLOBAL, 1);
 		}
 
