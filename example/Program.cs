@@ -98,15 +98,15 @@ public static class Program
 	}
 
 	/// <summary>
-	/// A component of the scene with that member, found by object name or by type name (preferring
-	/// one that runs); null with the game's type of that name for a static member.
+	/// An object of the scene, or one of its components, with that member, found by object or type
+	/// name (preferring one that runs); null with the type of that name for a static member.
 	/// </summary>
 	static object Target(string name, string member, out Type type)
 	{
-		Component found = null;
+		object found = null;
 		foreach (GameObject go in Scene.objects)
 		{
-			foreach (Component c in go.GetComponents<Component>())
+			foreach (object c in go.GetComponents<Component>().Prepend<object>(go))
 			{
 				if ((go.name == name || c.GetType().Name == name) && c.GetType().GetMember(member).Length > 0 && (found == null || Runs(c) && !Runs(found)))
 				{
@@ -114,23 +114,42 @@ public static class Program
 				}
 			}
 		}
-		type = found != null ? found.GetType() : typeof(GameData).Assembly.GetTypes().First(t => t.Name == name);
+		type = found?.GetType() ?? typeof(GameData).Assembly.GetTypes().Concat(typeof(Engine).Assembly.GetTypes()).FirstOrDefault(t => t.Name == name);
+		if (type == null || type.GetMember(member).Length == 0)
+		{
+			throw new ArgumentException("no " + name + " with " + member + " in the scene");
+		}
 		return found;
 	}
 
+	static bool Runs(object c)
+	{
+		GameObject go = c as GameObject ?? ((Component)c).gameObject;
+		return go.activeInHierarchy && (!(c is Behaviour b) || b.enabled);
+	}
+
+	/// <summary>Calls a method; a field or property is read.</summary>
 	static void Call(string target, string[] args)
 	{
 		int dot = target.LastIndexOf('.');
 		string name = target.Substring(dot + 1);
 		object owner = Target(target.Substring(0, dot), name, out Type type);
-		MethodInfo method = type.GetMethods().First(m => m.Name == name && m.GetParameters().Length == args.Length);
-		object[] values = method.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
-		object result = method.Invoke(owner, values);
+		MethodInfo method = type.GetMethods().FirstOrDefault(m => m.Name == name && m.GetParameters().Length == args.Length);
+		object result;
+		if (method == null)
+		{
+			MemberInfo member = type.GetMember(name)[0];
+			result = member is FieldInfo field ? field.GetValue(owner) : ((PropertyInfo)member).GetValue(owner);
+		}
+		else
+		{
+			result = method.Invoke(owner, method.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray());
+		}
 		if (result is IEnumerator routine)
 		{
 			((MonoBehaviour)owner).StartCoroutine(routine);
 		}
-		else if (method.ReturnType != typeof(void))
+		else if (method == null || method.ReturnType != typeof(void))
 		{
 			Console.WriteLine(target + " = " + result);
 		}
@@ -143,6 +162,7 @@ public static class Program
 		object owner = Target(target.Substring(0, dot), name, out Type type);
 		FieldInfo field = type.GetField(name);
 		field.SetValue(owner, Convert(value, field.FieldType));
+		Console.WriteLine(target + " = " + field.GetValue(owner));
 	}
 
 	/// <summary>The active children, indented: a label's text, a button's state, a slider's value; hidden widgets are left out.</summary>

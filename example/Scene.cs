@@ -131,7 +131,7 @@ public static class Scene
 		events.playhavenToken = "example-token";
 		events.playhavenSecret = "example-secret";
 
-		GameObject mainCamera = New("Main Camera");
+		GameObject mainCamera = New("MainCamera");
 		mainCamera.tag = "MainCamera";
 		mainCamera.AddComponent<Camera>();
 		mainCamera.AddComponent<CameraFollow>();
@@ -188,7 +188,7 @@ public static class Scene
 		GameObject rider = New(name);
 		rider.transform.localPosition = new Vector3(0, 0, z);
 		Component control = Add(rider, controller);
-		GameObject model = New("Model", rider.transform);
+		GameObject model = New(name + "Model", rider.transform);
 		model.AddComponent<Animator>();
 		controller.GetField("model").SetValue(control, model);
 		return rider;
@@ -311,10 +311,10 @@ public static class Scene
 		Put(gui, load, "loadingBar");
 		GUITextureResolution splash = New("Splash", load).AddComponent<GUITextureResolution>();
 		splash.gameObject.AddComponent<UITexture>();
-		splash.texIphone960X2 = new Texture2D(640, 960);
-		splash.texIphone1136X2 = new Texture2D(640, 1136);
-		splash.texIpad = new Texture2D(768, 1024);
-		splash.texIpadX2 = new Texture2D(1536, 2048);
+		splash.texIphone960X2 = new Texture2D(640, 960) { name = "SplashIphone960" };
+		splash.texIphone1136X2 = new Texture2D(640, 1136) { name = "SplashIphone1136" };
+		splash.texIpad = new Texture2D(768, 1024) { name = "SplashIpad" };
+		splash.texIpadX2 = new Texture2D(1536, 2048) { name = "SplashIpadX2" };
 
 		// Main menu.
 		gui.totalCoins = new UILabel[3];

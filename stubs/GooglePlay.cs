@@ -95,6 +95,7 @@ public class GooglePlayManager : EventDispatcher
 		if (bestScores.TryGetValue(leaderboardId, out best))
 			board.playerScore = new GPScore { score = best };
 		boards[leaderboardId] = board;
+		Debug.Log("[google play] board " + leaderboardId + " loaded, player score " + (board.playerScore == null ? "none" : best.ToString()));
 		dispatch("score_request_received", new GooglePlayResult { isSuccess = true });
 	}
 

@@ -10,8 +10,14 @@ namespace UnityEngine
 
 	public class Texture
 	{
+		public string name;
 		public int width;
 		public int height;
+
+		public override string ToString()
+		{
+			return name + " (" + width + "x" + height + ")";
+		}
 	}
 
 	public class Texture2D : Texture
