@@ -3,21 +3,9 @@ using UnityEngine;
 
 public class AndroidGoogleAnalytics
 {
-	static AndroidGoogleAnalytics _instance;
-
 	public static AndroidGoogleAnalytics instance
 	{
-		get
-		{
-			if (_instance == null)
-				_instance = new AndroidGoogleAnalytics();
-			return _instance;
-		}
-	}
-
-	static AndroidGoogleAnalytics()
-	{
-		Engine.Resetting += () => _instance = null;
+		get { return Singleton<AndroidGoogleAnalytics>.instance; }
 	}
 
 	public void StartTracking()

@@ -55,21 +55,9 @@ public class AndroidInAppPurchaseManager : EventDispatcher
 {
 	public const string PriceFile = "Billing/prices.tsv";
 
-	static AndroidInAppPurchaseManager _instance;
-
 	public static AndroidInAppPurchaseManager instance
 	{
-		get
-		{
-			if (_instance == null)
-				_instance = new AndroidInAppPurchaseManager();
-			return _instance;
-		}
-	}
-
-	static AndroidInAppPurchaseManager()
-	{
-		Engine.Resetting += () => _instance = null;
+		get { return Singleton<AndroidInAppPurchaseManager>.instance; }
 	}
 
 	public bool IsConnectd;

@@ -87,21 +87,9 @@ public class AndroidMessage : AndroidPopUp
 
 public class AndroidNotificationManager
 {
-	static AndroidNotificationManager _instance;
-
 	public static AndroidNotificationManager instance
 	{
-		get
-		{
-			if (_instance == null)
-				_instance = new AndroidNotificationManager();
-			return _instance;
-		}
-	}
-
-	static AndroidNotificationManager()
-	{
-		Engine.Resetting += () => _instance = null;
+		get { return Singleton<AndroidNotificationManager>.instance; }
 	}
 
 	int lastId;
@@ -130,21 +118,9 @@ public static class AndroidSocialGate
 
 public class ImmersiveMode
 {
-	static ImmersiveMode _instance;
-
 	public static ImmersiveMode instance
 	{
-		get
-		{
-			if (_instance == null)
-				_instance = new ImmersiveMode();
-			return _instance;
-		}
-	}
-
-	static ImmersiveMode()
-	{
-		Engine.Resetting += () => _instance = null;
+		get { return Singleton<ImmersiveMode>.instance; }
 	}
 
 	public void EnableImmersiveMode()

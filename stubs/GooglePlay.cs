@@ -32,23 +32,16 @@ public class GPLeaderBoard
 
 public class GooglePlayConnection : EventDispatcher
 {
-	static GooglePlayConnection _instance;
-
 	public static GooglePlayConnection instance
 	{
-		get
-		{
-			if (_instance == null)
-				_instance = new GooglePlayConnection();
-			return _instance;
-		}
+		get { return Singleton<GooglePlayConnection>.instance; }
 	}
 
 	public static GPConnectionState state = GPConnectionState.STATE_DISCONNECTED;
 
 	static GooglePlayConnection()
 	{
-		Engine.Resetting += () => { _instance = null; state = GPConnectionState.STATE_DISCONNECTED; };
+		Engine.Resetting += () => state = GPConnectionState.STATE_DISCONNECTED;
 	}
 
 	public void connect()
@@ -60,21 +53,9 @@ public class GooglePlayConnection : EventDispatcher
 
 public class GooglePlayManager : EventDispatcher
 {
-	static GooglePlayManager _instance;
-
 	public static GooglePlayManager instance
 	{
-		get
-		{
-			if (_instance == null)
-				_instance = new GooglePlayManager();
-			return _instance;
-		}
-	}
-
-	static GooglePlayManager()
-	{
-		Engine.Resetting += () => _instance = null;
+		get { return Singleton<GooglePlayManager>.instance; }
 	}
 
 	// Best submitted score per board, and the boards loaded so far.
