@@ -14,8 +14,11 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class AddComponentMenu : Attribute
 	{
+		public readonly string componentMenu;
+
 		public AddComponentMenu(string menuName)
 		{
+			componentMenu = menuName;
 		}
 	}
 
