@@ -21,6 +21,7 @@ public static class Program
 		{
 			Run(line);
 		}
+		Engine.Reset();
 	}
 
 	public static void Run(string line)

@@ -18,7 +18,7 @@ namespace UnityEngine
 		static List<Timer> timers = new List<Timer>();
 		static int frame;
 
-		/// <summary>Unloads the scene (OnDestroy on each awoken component) and resets time, input and saved prefs.</summary>
+		/// <summary>Quits: unloads the scene (OnDestroy on each awoken component), writes the prefs and resets time and input.</summary>
 		public static void Reset()
 		{
 			foreach (MonoBehaviour b in behaviours.ToArray())

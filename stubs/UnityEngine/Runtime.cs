@@ -227,8 +227,11 @@ namespace UnityEngine
 			File.WriteAllLines(FilePath, lines);
 		}
 
+		/// <summary>The prefs are written when the application quits, as Unity does.</summary>
 		internal static void Reset()
 		{
+			if (values != null)
+				Save();
 			values = null;
 		}
 	}
