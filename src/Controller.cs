@@ -53,11 +53,10 @@ public class Controller : MonoBehaviour
 		return time > Time.deltaTime ? time - Time.deltaTime : 0f;
 	}
 
-	public void StartRun()
+	public void EndRun()
 	{
 		timeSprint = timeMagnet = timeMultiply = timeImpulse = timeShield = 0f;
 		fullMultiply = false;
-		enabled = true;
 	}
 
 	public void StartImpulse()

@@ -67,7 +67,13 @@ public class GameController : MonoBehaviour
 			saveMeCountDown = saveMeTime;
 			GUIControllerGP.instance.SaveMeOn(saveMeTime);
 		}
-		else if (!attribute.pause)
+		else if (attribute.pause)
+		{
+			// The race clock runs on while paused: the gameplay screen moves its timed offers on by
+			// the paused time itself.
+			raceTime += Time.deltaTime;
+		}
+		else
 		{
 			raceTime += Time.deltaTime;
 			// The same multiplier that the gameplay screen shows next to the score.
@@ -112,19 +118,24 @@ public class GameController : MonoBehaviour
 		attribute.saveMeCount = 0;
 		attribute.pause = false;
 		attribute.isPlaying = true;
-		raceTime = 0;
 		saveMeUsed = false;
 		savingMe = false;
 		runOver = false;
 		// The first run, before any high score, is the tutorial.
 		tutorial.SetActive(GameData.LoadHighScore() == 0);
-		GetPlayerController().StartRun();
+		GetPlayerController().enabled = true;
 		GUIControllerGP.instance.EnableGo();
 	}
 
+	/// <summary>
+	/// The race clock and the rider's power-ups are cleared here, as the next run's screen reads
+	/// them before that run starts.
+	/// </summary>
 	public void EndPlaying()
 	{
 		GameAttribute.gameAttribute.isPlaying = false;
+		raceTime = 0;
+		GetPlayerController().EndRun();
 		GUIControllerGP.instance.cameraScore.SetActive(false);
 	}
 
