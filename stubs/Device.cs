@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum AndroidDialogResult { YES, NO, CLOSED }
+public enum AndroidDialogResult { YES, NO }
 
 // A native pop-up: printed when created, open until the host answers it with AnswerLast.
 public abstract class AndroidPopUp

@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnionAssets.FLE;
 
-public enum GPConnectionState { STATE_UNCONFIGURED, STATE_DISCONNECTED, STATE_CONNECTING, STATE_CONNECTED }
+public enum GPConnectionState { STATE_DISCONNECTED, STATE_CONNECTED }
 
-public enum GPBoardTimeSpan { ALL_TIME, TODAY, WEEK }
+public enum GPBoardTimeSpan { ALL_TIME }
 
-public enum GPCollectionType { GLOBAL, FRIENDS }
+public enum GPCollectionType { GLOBAL }
 
 public class GooglePlayResult
 {

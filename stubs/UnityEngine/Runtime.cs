@@ -7,7 +7,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor }
+	public enum RuntimePlatform { WindowsPlayer, IPhonePlayer, Android }
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 

@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public enum TextureFormat { RGB24, ARGB32, RGBA32 }
+	public enum TextureFormat { RGB24 }
 
 	public class Texture
 	{
@@ -24,7 +24,7 @@ namespace UnityEngine
 	{
 		byte[] png;
 
-		public Texture2D(int width, int height, TextureFormat format = TextureFormat.RGBA32, bool mipmap = true)
+		public Texture2D(int width, int height, TextureFormat format = TextureFormat.RGB24, bool mipmap = true)
 		{
 			this.width = width;
 			this.height = height;
