@@ -125,6 +125,7 @@ public class BridgeTests : LateJobTest
 		Bridge bridge = GUICallbacks.instance.bridge;
 		bridge.startSessionGoogleAnalytics();
 		Bridge.EnableAdvertisingIdCollection(false);
+		bridge.startSessionGoogleAnalytics();
 		bridge.logEventGoogleAnalytics("A", "b");
 		bridge.logEventGoogleAnalytics("A", "b", "c");
 		bridge.logEventGoogleAnalytics("A", "b", "c", 7);
@@ -136,6 +137,7 @@ public class BridgeTests : LateJobTest
 			"event A / b / c\n", "event A / b / c = 7", "view Shop", "Nitro / Player: 01 - Level: 3", "Magnet / Player: 01 - Level: 1",
 			"ScoreX2 / Player: 01 - Level: 2" })
 			Assert.Contains(line, log.Replace("\r", ""));
+		Assert.Equal(2, log.Split("advertising id collection on").Length);
 	}
 
 	[Fact]

@@ -64,6 +64,7 @@ namespace AlleTro
 
 		private static Action<bool, int> deleg_OnScoreLoaded;
 		private static string scoreLeaderboardId;
+		private static bool advertisingIdCollection = true;
 		public static System.Action<bool, int> OnScoreLoaded = delegate{};
 
 		private static Action deleg_OnApplicationDidBecomeActive;
@@ -478,13 +479,14 @@ namespace AlleTro
 		/// </summary>
 		public void startSessionGoogleAnalytics () {
 			AndroidGoogleAnalytics.instance.StartTracking();
-			// Advertising-id collection is switched on at every session start, which overrides an
-			// earlier EnableAdvertisingIdCollection(false).
-			AndroidGoogleAnalytics.instance.EnableAdvertisingIdCollection(true);
+			// Advertising-id collection is switched on at session start, unless an earlier
+			// EnableAdvertisingIdCollection(false) switched it off.
+			AndroidGoogleAnalytics.instance.EnableAdvertisingIdCollection(advertisingIdCollection);
 
 		}
 
 		public static void EnableAdvertisingIdCollection (bool mode) {
+			advertisingIdCollection = mode;
 			AndroidGoogleAnalytics.instance.EnableAdvertisingIdCollection(mode);
 		}
 
