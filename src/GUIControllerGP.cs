@@ -630,6 +630,18 @@ public class GUIControllerGP : MonoBehaviour
 			{
 				yield return null;
 			}
+			// Offline or a failed query: the cached icons are shown when both are on disk.
+			if(task.IsFaulted)
+			{
+				if(File.Exists(Path.Combine(Application.persistentDataPath, "iconUp.png")) 
+				   && File.Exists(Path.Combine(Application.persistentDataPath, "iconDown.png")))
+				{
+					iconCrossPromotionUp.mainTexture = ReadTextureFromDisk(0);
+					iconCrossPromotionDown.mainTexture = ReadTextureFromDisk(1);
+					ShowCrossPromotion();
+				}
+				yield break;
+			}
 			IEnumerable<ParseObject> results = task.Result;
 			foreach(ParseObject obj in results)
 			{
