@@ -53,37 +53,27 @@ namespace AlleTro
 		public const string VideoAdDisplayListenerHeyzap = "VideoAdDisplayListener";
 		public const string IncentivizedAdDisplayListenerHeyzap = "IncentivizedAdDisplayListener";
 
-		private static Action<string, string, string, bool> deleg_OnTransactionComplete;
 		public static System.Action<string, string, string, bool> OnTransactionComplete = delegate{};
 
-		private static Action<bool> deleg_OnRestoreComplete;
 		public static System.Action<bool> OnRestoreComplete = delegate{};
 
-		private static Action<bool> deleg_OnGameCenterAuth;
 		public static System.Action<bool> OnGameCenterAuth = delegate{};
 
-		private static Action<bool, int> deleg_OnScoreLoaded;
 		private static string scoreLeaderboardId;
 		private static bool advertisingIdCollection = true;
 		public static System.Action<bool, int> OnScoreLoaded = delegate{};
 
-		private static Action deleg_OnApplicationDidBecomeActive;
 		public static System.Action OnApplicationDidBecomeActive = delegate{};
 
-		private static Action deleg_OnPlayerDisconnected;
 		public static System.Action OnPlayerDisconnected = delegate{};
 
 
-		private static Action<bool> deleg_OnBillingConnected;
 		public static System.Action<bool> OnBillingConnected = delegate{};
 
-		private static Action<bool> deleg_OnRetrieveProductFinished;
 		public static System.Action<bool> OnRetrieveProductFinished = delegate{};
 
-		private static Action<bool, string, string> deleg_OnProductConsumed;
 		public static System.Action<bool, string, string> OnProductConsumed = delegate{};
 
-		private static Action<byte[], string> deleg_OnTokenReceived;
 		public static System.Action<byte[], string> OnTokenReceived = delegate{};
 
 		public static event Action<int> badgeCountRequestSucceededEventPlayhaven = delegate{};

@@ -9,7 +9,6 @@ namespace AlleTro
 	/// </summary>
 	public class Dialog
 	{
-		private static Action<bool> deleg_OnComplete;
 		public Action<bool> OnComplete = delegate{};
 
 		public Dialog()

@@ -9,7 +9,6 @@ namespace AlleTro
 	/// </summary>
 	public class Message
 	{
-		private static Action deleg_OnComplete;
 		public Action OnComplete = delegate{};
 
 		public Message()
