@@ -1755,7 +1755,7 @@ public class GUIControllerGP : MonoBehaviour
 				int prevTotalBills = GameData.LoadBill() - GameAttribute.gameAttribute.bill;
 				// Each total is counted up in about 100 frames; 1234 m gives a step of 13. A step
 				// that overshoots is clamped on the next pass.
-				int incScore = (int)Mathf.Ceil((float)GameAttribute.gameAttribute.distance / 100);
+				int incScore = (int)Mathf.Ceil(GameAttribute.gameAttribute.distance / 100);
 				int incCoin = (int)Mathf.Ceil((float)GameAttribute.gameAttribute.coin / 100);
 				int incBill = (int)Mathf.Ceil((float)GameAttribute.gameAttribute.bill / 100);
 				SoundManager.instance.PlayScore();

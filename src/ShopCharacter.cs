@@ -291,21 +291,16 @@ public class ShopCharacter : MonoBehaviour
 
         AnimatorIni(selecCorrect, 1f);
 
-        float posX;
-        float posY = 0f;
-        float posZ;
-
-
-        posX = 0f;
+        float posX = 0f;
         // Puts the character's local Y at the top of its collision box minus 1.2. Example: box
         // center y 1.0 and size y 2.0 give a top of 2.0, so y is 0.8.
-        posY = (player.GetBoxCenter().y + player.GetBoxSize().y / 2f) - 1.2f;
+        float posY = (player.GetBoxCenter().y + player.GetBoxSize().y / 2f) - 1.2f;
 
 
 
 
         // Example: startPosZ 0 and diffPosZ 5 put character 2 at z = -10.
-        posZ = startPosZ - (selecCorrect * diffPosZ);
+        float posZ = startPosZ - (selecCorrect * diffPosZ);
 
         player.transform.localPosition = new Vector3(posX, posY, posZ);
         player.transform.localRotation = Quaternion.Euler(0, 0, 0);
@@ -351,15 +346,10 @@ public class ShopCharacter : MonoBehaviour
                 players[i].player.GetComponent<AnimatorController>().PlayerIdle();
             }
 
-            float posX;
-            float posY = 0f;
-            float posZ;
+            float posX = 0f;
+            float posY = (player.GetBoxCenter().y + player.GetBoxSize().y / 2f) - 1.2f;
 
-
-            posX = 0f;
-            posY = (player.GetBoxCenter().y + player.GetBoxSize().y / 2f) - 1.2f;
-
-            posZ = startPosZ - (i * diffPosZ);
+            float posZ = startPosZ - (i * diffPosZ);
 
             players[i].player.transform.localPosition = new Vector3(posX, posY, posZ);
             players[i].player.transform.localRotation = Quaternion.Euler(0, 0, 0);
@@ -577,7 +567,7 @@ public class ShopCharacter : MonoBehaviour
                 GameData.SaveUnlockCar(true, indexSelect);
                 GUIControllerGP.instance.ShowCarCost(false);
 
-                SoundManager.instance.PlayingSound("BuyClic", false, default(Vector3));
+                SoundManager.instance.PlayingSound("BuyClic", false, new Vector3());
 
                 bridge.logEventGoogleAnalytics("Player Purchased", "02");
 
@@ -600,7 +590,7 @@ public class ShopCharacter : MonoBehaviour
                 GameData.SaveUnlockCar(true, indexSelect);
                 GUIControllerGP.instance.ShowCarCost(false);
 
-                SoundManager.instance.PlayingSound("BuyClic", false, default(Vector3));
+                SoundManager.instance.PlayingSound("BuyClic", false, new Vector3());
 
                 // Analytics for nut purchases are sent only for characters 2 and 3.
                 if (indexSelect == 2)
@@ -639,7 +629,7 @@ public class ShopCharacter : MonoBehaviour
 
         GUIControllerGP.instance.ShowCarCost(false);
 
-        SoundManager.instance.PlayingSound("BuyClic", false, default(Vector3));
+        SoundManager.instance.PlayingSound("BuyClic", false, new Vector3());
 
         GameData.SaveToDisk();
 
@@ -669,7 +659,7 @@ public class ShopCharacter : MonoBehaviour
             GUIControllerGP.instance.SetTotalCoins(GameData.LoadCoin());
             GameData.SaveMissionDone(missionIndex, true);
             GUIControllerGP.instance.UpdateMissions();
-            SoundManager.instance.PlayingSound("BuyClic", false, default(Vector3));
+            SoundManager.instance.PlayingSound("BuyClic", false, new Vector3());
 
             bridge.logEventGoogleAnalytics("Mission Purchased", "Mission: " + (missionIndex + 1));
 
@@ -717,7 +707,7 @@ public class ShopCharacter : MonoBehaviour
                     GameData.SavePackageToBuy(packCoinsIds[i]);
 
 
-                    dialog.OnComplete += new System.Action<bool>(OnBuyMoreCoinsDialogComplete);
+                    dialog.OnComplete += OnBuyMoreCoinsDialogComplete;
                 }
                 else
                 {
@@ -767,7 +757,7 @@ public class ShopCharacter : MonoBehaviour
 
                     // Shares the coin callback; the pack id saved just above tells which product
                     // to buy.
-                    dialog.OnComplete += new System.Action<bool>(OnBuyMoreCoinsDialogComplete);
+                    dialog.OnComplete += OnBuyMoreCoinsDialogComplete;
                 }
                 else
                 {
@@ -1974,7 +1964,7 @@ public class ShopCharacter : MonoBehaviour
     public void BuyCoinsx2()
     {
 
-        SoundManager.instance.PlayingSound("BuyClic", false, default(Vector3));
+        SoundManager.instance.PlayingSound("BuyClic", false, new Vector3());
 
         GameController.instace.coinsx2 = true;
         GameData.SaveCoinsx2(true);
@@ -2025,7 +2015,7 @@ public class ShopCharacter : MonoBehaviour
     /// </summary>
     public void BuyPackCoins(string packId)
     {
-        SoundManager.instance.PlayingSound("BuyClic", false, default(Vector3));
+        SoundManager.instance.PlayingSound("BuyClic", false, new Vector3());
 
         int amount = 0;
 
@@ -2053,7 +2043,7 @@ public class ShopCharacter : MonoBehaviour
     public void BuyPackBills(string packId)
     {
 
-        SoundManager.instance.PlayingSound("BuyClic", false, default(Vector3));
+        SoundManager.instance.PlayingSound("BuyClic", false, new Vector3());
 
         int amount = 0;
 
@@ -2094,7 +2084,7 @@ public class ShopCharacter : MonoBehaviour
     public void RestoreCar(string packId)
     {
 
-        SoundManager.instance.PlayingSound("BuyClic", false, default(Vector3));
+        SoundManager.instance.PlayingSound("BuyClic", false, new Vector3());
         GUIControllerGP.instance.ShowCarCost(false);
 
         if (packId == "com.alletro.cartoondirtbikerunner.thirdplayer")
@@ -2147,7 +2137,7 @@ public class ShopCharacter : MonoBehaviour
         }
         else
         {
-            SoundManager.instance.PlayingSound("BuyClic", false, default(Vector3));
+            SoundManager.instance.PlayingSound("BuyClic", false, new Vector3());
             GameData.SaveCoin(GameData.LoadCoin() + freeCoins);
             GUIControllerGP.instance.SetTotalCoins(GameData.LoadCoin());
             GameData.SaveToDisk();

@@ -31,7 +31,7 @@ public class SoundManager : MonoBehaviour
 
 	public void PlayScore()
 	{
-		PlayingSound("Score", true, default(Vector3));
+		PlayingSound("Score", true, new Vector3());
 	}
 
 	public void StopScore()
@@ -41,7 +41,7 @@ public class SoundManager : MonoBehaviour
 
 	public void PlaySaveMe()
 	{
-		PlayingSound("SaveMe", true, default(Vector3));
+		PlayingSound("SaveMe", true, new Vector3());
 	}
 
 	public void StopSaveMe()
@@ -51,7 +51,7 @@ public class SoundManager : MonoBehaviour
 
 	public void PlayCountDown()
 	{
-		PlayingSound("CountDown", false, default(Vector3));
+		PlayingSound("CountDown", false, new Vector3());
 	}
 
 	public void StopCountDown()

@@ -494,7 +494,7 @@ namespace AlleTro
 
 		public void logEventGoogleAnalytics (string eventCategory, string eventAction, string eventLabel, int eventValue) {
 			// The int value is widened to long to fit the analytics API, so no value is lost.
-			AndroidGoogleAnalytics.instance.SendEvent(eventCategory, eventAction, eventLabel, (long)eventValue);
+			AndroidGoogleAnalytics.instance.SendEvent(eventCategory, eventAction, eventLabel, eventValue);
 		}
 
 		public void logScreenGoogleAnalytics (string title){
