@@ -17,11 +17,11 @@ namespace AlleTro
 
 		public static Dialog Create(string title, string message, string yes, string no)
 		{
-			Dialog Dialog = new Dialog();
+			Dialog wrapper = new Dialog();
 			AndroidDialog dialog = AndroidDialog.Create(title, message, yes, no);
-			dialog.OnComplete += Dialog.OnDialogComplete;
+			dialog.OnComplete += wrapper.OnDialogComplete;
 
-			return Dialog;
+			return wrapper;
 		}
 
 		public void OnDialogComplete(AndroidDialogResult result)

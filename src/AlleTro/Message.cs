@@ -18,12 +18,12 @@ namespace AlleTro
 
 		public static Message Create(string title, string content)
 		{
-			Message Message = new Message();
+			Message wrapper = new Message();
 			// The button label is fixed to "Ok".
 			AndroidMessage message = AndroidMessage.Create(title, content, "Ok");
-			message.OnComplete += Message.OnMessageComplete;
+			message.OnComplete += wrapper.OnMessageComplete;
 
-			return Message;
+			return wrapper;
 		}
 
 		public void OnMessageComplete()
