@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class PropTests : LateJobTest
+public class PropTests : SceneTest
 {
 	[Fact]
 	public void RiderAnimationKeepsOneStateSetsIdsAndSpeedAndStopsWheels()
@@ -90,7 +90,7 @@ public class PropTests : LateJobTest
 	}
 }
 
-public class SetupTests : LateJobTest
+public class SetupTests : SceneTest
 {
 	[Fact]
 	public void SplashTextureMatchesTheDeviceElseTheIpadRetinaOne()

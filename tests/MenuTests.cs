@@ -6,7 +6,7 @@ using Xunit;
 public class MenuTests : PlayerTest
 {
 	[Fact]
-	public void Job01_LoadingBarFollowsPatternsRefreshesMenuPastHalfThenShowsMenu()
+	public void LoadingBarFollowsPatternsRefreshesMenuPastHalfThenShowsMenu()
 	{
 		int width = Screen.width, height = Screen.height;
 		try
@@ -38,7 +38,7 @@ public class MenuTests : PlayerTest
 	}
 
 	[Fact]
-	public void Job02_MenuShowsStorePricesHighScoreAndBadge()
+	public void MenuShowsStorePricesHighScoreAndBadge()
 	{
 		Start(before: () => GameData.SaveHighScore(77));
 		GameData.SaveBadgeNumber(3);
@@ -54,7 +54,7 @@ public class MenuTests : PlayerTest
 	}
 
 	[Fact]
-	public void Job03_DragBrowsesRidersWithCameraSoundsCostBarsAndSpring()
+	public void DragBrowsesRidersWithCameraSoundsCostBarsAndSpring()
 	{
 		Start(before: () => GameData.SaveNitroLevel(2, 1));
 		Transform cam = CameraFollow.instace.transform;
@@ -90,7 +90,7 @@ public class MenuTests : PlayerTest
 	}
 
 	[Fact]
-	public void Job11_DailyRewardAfterADayIsClaimedAndResetsAfterTwo()
+	public void DailyRewardAfterADayIsClaimedAndResetsAfterTwo()
 	{
 		Start(before: () =>
 		{
@@ -115,7 +115,7 @@ public class MenuTests : PlayerTest
 	}
 
 	[Fact]
-	public void Job13_CoinsStoreOpensOverMenuShopAndScoreAndClosesBack()
+	public void CoinsStoreOpensOverMenuShopAndScoreAndClosesBack()
 	{
 		Start();
 		Gui.OpenCoinsAndBills();
@@ -147,7 +147,7 @@ public class MenuTests : PlayerTest
 	}
 
 	[Fact]
-	public void Job14_SoundButtonFollowsSettingSavesItAndSilencesSounds()
+	public void SoundButtonFollowsSettingSavesItAndSilencesSounds()
 	{
 		Start();
 		Drag(60);

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using Xunit;
 
-public class CrossPromotionRules : LateJobTest
+public class CrossPromotionRules : SceneTest
 {
 	void Restart(string backend)
 	{

@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class RunEndTests : LateJobTest
+public class RunEndTests : SceneTest
 {
 	[Fact]
 	public void SaveMeCountsDownIsFreeThenOffersVideoOnceAndABoughtPackRevives()

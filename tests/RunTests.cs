@@ -7,7 +7,7 @@ public class RunTests : PlayerTest
 	static Controller Rider => GameController.instace.GetPlayerController();
 
 	[Fact]
-	public void Job04_PlayConfirmsAnUnlockedRiderRunsTheStartAndOffersItems()
+	public void PlayConfirmsAnUnlockedRiderRunsTheStartAndOffersItems()
 	{
 		Start(before: () =>
 		{
@@ -44,7 +44,7 @@ public class RunTests : PlayerTest
 	}
 
 	[Fact]
-	public void Job08_ItemsBoughtInShopAreUsedInARun()
+	public void ItemsBoughtInShopAreUsedInARun()
 	{
 		Start(before: () =>
 		{
@@ -79,7 +79,7 @@ public class RunTests : PlayerTest
 	}
 
 	[Fact]
-	public void Job15_HudShowsTotalsBarsMultiplierHubAndScoreAdd()
+	public void HudShowsTotalsBarsMultiplierHubAndScoreAdd()
 	{
 		Start(before: () => GameData.SaveImpulses(1));
 		Race();
@@ -118,7 +118,7 @@ public class RunTests : PlayerTest
 	}
 
 	[Fact]
-	public void Job16_PauseShowsPanelAndResumeCountsDownUnlessPausedAgain()
+	public void PauseShowsPanelAndResumeCountsDownUnlessPausedAgain()
 	{
 		Start(before: () => GameData.SaveMissionDone(1, true));
 		Race();
@@ -148,7 +148,7 @@ public class RunTests : PlayerTest
 public class MissionTests : PlayerTest
 {
 	[Fact]
-	public void Job10_MissionsListBuyAndCountersFinishAGroup()
+	public void MissionsListBuyAndCountersFinishAGroup()
 	{
 		Start(before: () => GameData.SaveCoin(2000));
 		Gui.OpenMissions();

@@ -2,8 +2,8 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
-/// <summary>What the tests of jobs 17-32 and their rules share.</summary>
-public abstract class LateJobTest : GameTest
+/// <summary>What the tests of the run's end, the props and the services share.</summary>
+public abstract class SceneTest : GameTest
 {
 	protected static GUIControllerGP Gui => GUIControllerGP.instance;
 	protected static GameAttribute Run => GameAttribute.gameAttribute;

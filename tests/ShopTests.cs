@@ -7,7 +7,7 @@ public class ShopTests : PlayerTest
 	const string Id = "com.alletro.cartoondirtbikerunner.";
 
 	[Fact]
-	public void Job05_BuyCarShortGetsPackOfferThenPaysCoinsAndEurosGoToStore()
+	public void BuyCarShortGetsPackOfferThenPaysCoinsAndEurosGoToStore()
 	{
 		Start(before: () => GameData.SaveCoin(4000));
 		Drag(60);
@@ -31,7 +31,7 @@ public class ShopTests : PlayerTest
 	}
 
 	[Fact]
-	public void Job06_PaidPurchasesCreditAfterConsumeAndStoreLoadRestoresAndRefunds()
+	public void PaidPurchasesCreditAfterConsumeAndStoreLoadRestoresAndRefunds()
 	{
 		Start(before: () =>
 		{
@@ -68,7 +68,7 @@ public class ShopTests : PlayerTest
 	}
 
 	[Fact]
-	public void Job07_UpgradesLevelUpTheBrowsedRiderAndShortOnesOfferAPack()
+	public void UpgradesLevelUpTheBrowsedRiderAndShortOnesOfferAPack()
 	{
 		Start(before: () => GameData.SaveCoin(2000));
 		Drag(60);
@@ -93,7 +93,7 @@ public class ShopTests : PlayerTest
 	}
 
 	[Fact]
-	public void Job09_MysteryBoxIsPaidOpenedByATapAndGivesANamedReward()
+	public void MysteryBoxIsPaidOpenedByATapAndGivesANamedReward()
 	{
 		Start(before: () => GameData.SaveCoin(1500));
 		GUICallbacks.instance.OnClickBuyBox();
@@ -119,7 +119,7 @@ public class ShopTests : PlayerTest
 	}
 
 	[Fact]
-	public void Job12_ShopTabsShowPricesIconsAndStoreButtons()
+	public void ShopTabsShowPricesIconsAndStoreButtons()
 	{
 		Start();
 		Gui.ShopScreen();

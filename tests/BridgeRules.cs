@@ -4,7 +4,7 @@ using System.Runtime.CompilerServices;
 using AlleTro;
 using Xunit;
 
-public class BridgeRules : LateJobTest
+public class BridgeRules : SceneTest
 {
 	[Fact]
 	public void ResponseCodesMapToTheSameIdsForPurchasesAndConsumes()

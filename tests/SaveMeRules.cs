@@ -1,6 +1,6 @@
 using Xunit;
 
-public class SaveMeRules : LateJobTest
+public class SaveMeRules : SceneTest
 {
 	[Fact]
 	public void CostDoublesPerPaidSaveMeTakingRunNutsFirstAndVideoOnlyBeforeAnyPaid()

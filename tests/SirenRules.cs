@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class SirenRules : LateJobTest
+public class SirenRules : SceneTest
 {
 	[Fact]
 	public void DisabledSirensStayQuietExceptTheFollowerDuringTheStartAnimation()

@@ -1,6 +1,6 @@
 using Xunit;
 
-public class PowerUpBarRules : LateJobTest
+public class PowerUpBarRules : SceneTest
 {
 	[Fact]
 	public void WhenTheLowestOfThreeEndsTheOthersMoveDownAndKeepDraining()

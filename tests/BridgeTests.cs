@@ -4,7 +4,7 @@ using AlleTro;
 using UnionAssets.FLE;
 using Xunit;
 
-public class BridgeTests : LateJobTest
+public class BridgeTests : SceneTest
 {
 	const string Pack = "com.alletro.cartoondirtbikerunner.pileofcoins";
 
